@@ -56,6 +56,7 @@ public class Controil : MonoBehaviour
         // carried by the body's rotation.
         PointCheck.transform.SetParent(null);
         transform.position = Uimanager.instance.positionplayer.position;
+        SetArChed();
     }
     public void OnDie()
     {

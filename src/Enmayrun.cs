@@ -84,7 +84,7 @@ public class Enmayrun : MonoBehaviour
         boxBody.transform.eulerAngles = new Vector3(0, 0, tagetBody.transform.eulerAngles.z);
         boxhead.transform.position = tagetHead.transform.position;
         boxlength.transform.position = tagetLength.transform.position;
-        tagetLength.transform.eulerAngles = new Vector3(0, 0, tagetLength.transform.eulerAngles.z);
+        boxlength.transform.eulerAngles = new Vector3(0, 0, tagetLength.transform.eulerAngles.z);
         boxax.transform.position = tagetax.transform.position;
         boxax.transform.eulerAngles = new Vector3(0, 0, tagetax.transform.eulerAngles.z - 40);
         if (boxBody.transform.position.x <= taget + 2.1f)

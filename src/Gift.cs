@@ -50,6 +50,7 @@ public class Gift : MonoBehaviour
     }
     public void ShowVideoADS()
     {
+        AdmodADS.instance.ShowVideo();
     }
     public void CloseGift()
     {
@@ -97,8 +98,8 @@ public class Gift : MonoBehaviour
             switch (giftMin.transform.GetChild(0).GetChild(2).gameObject.GetComponent<Text>().text)
             {
                 case "Coins":
-                    // Coin rewards go to score rather than to Manageritem.
-                    Uimanager.instance.score += int.Parse(value);
+                    // Coin rewards go to the round's coins.
+                    Manageritem.instance.AddCoin(int.Parse(value));
                     break;
                 case "Armor":
                     PlayerPrefs.SetInt("ARMOR", PlayerPrefs.GetInt("ARMOR") + int.Parse(value));

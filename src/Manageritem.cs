@@ -99,6 +99,7 @@ public class Manageritem : MonoBehaviour
         UpDateValue();
         UpDateValueOnShop();
         AddCoin(0);
+        MakeArchy();
     }
     /// <summary>
     /// Writes the current count back to PlayerPrefs, then pulses the button. It grows by 0.02 for
