@@ -262,8 +262,8 @@ namespace UnityEngine
 
         static void Stop(Component c)
         {
-            invokes.RemoveAll(t => t.target == c);
-            routines.RemoveAll(t => t.target == c);
+            invokes.RemoveAll(t => ReferenceEquals(t.target, c));
+            routines.RemoveAll(t => ReferenceEquals(t.target, c));
         }
 
         static void DestroyNow(Object obj)
@@ -483,11 +483,12 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Whole numbers kept in a file in the user's data folder, so they last between runs.
+    /// Whole numbers kept in a file in the user's data folder, one for each program that runs the
+    /// game, so they last between runs.
     /// </summary>
     public static class PlayerPrefs
     {
-        static readonly string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "archery-game", "prefs.txt");
+        static readonly string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "archery-game", Assembly.GetEntryAssembly()?.GetName().Name + ".prefs");
         static Dictionary<string, int> values;
 
         static Dictionary<string, int> Values => values ??= File.Exists(path)
