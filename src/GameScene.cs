@@ -108,8 +108,8 @@ public static class GameScene
         items.archy = MakeArrow("RainArrow", prefabs);
         items.archy.GetComponent<Arrow>().enabled = false;
         items.achybow = MakeArrow("BowArrow", prefabs);
-        items.p1 = Make("RainStart", null, -2, 6).transform;
-        items.p2 = Make("RainEnd", null, 8, 6).transform;
+        items.p1 = Make("RainStart", null, -8, 6).transform;
+        items.p2 = Make("RainEnd", null, 2, 6).transform;
 
         GameObject heal = Make("HealParticle", prefabs, 0, 0);
         heal.AddComponent<PaticalHp>().speed = 10;
@@ -341,7 +341,7 @@ public static class GameScene
         draw.transform.localEulerAngles = new Vector3(0, 90, 0);
         control.ob = control.parenachy = Make("Holder", draw.transform, 0, 0).transform;
         control.arrchy = MakeArrow("Arrow", control.parenachy);
-        control.arrchy.transform.localPosition = new Vector3(0, 0, 0.385f);
+        control.arrchy.transform.localPosition = new Vector3(0, 0.02f, 0.385f);
         control.cung = MakeBow(pivot.transform, control.ob);
         control.armor = Make("Armor", player.transform, 0, 0);
         control.armor.SetActive(false);

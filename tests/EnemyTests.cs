@@ -4,20 +4,6 @@ using Xunit;
 
 public class EnemyTests : GameTest
 {
-    /// <summary>
-    /// A player arrow set flying at the target from one unit to its left, as a shot arrives.
-    /// </summary>
-    static GameObject ShootAt(Transform target, float dy = 0)
-    {
-        GameObject arrow = Object.Instantiate(Controil.instance.arrchypreabfab, target.position + new Vector3(-1, dy, 0), Quaternion.identity);
-        Rigidbody2D body = arrow.AddComponent<Rigidbody2D>();
-        body.gravityScale = 0;
-        body.velocity = new Vector2(10, 0);
-        arrow.GetComponent<Arrow>().inshot = true;
-        Engine.Run(0.2f);
-        return arrow;
-    }
-
     static EnamyShoot FirstArcher()
     {
         Play();

@@ -42,13 +42,17 @@ public abstract class GameTest : IDisposable
         Engine.Run(0.4f);
     }
 
-    protected static void Drag(float x0, float y0, float x1, float y1)
+    /// <summary>
+    /// A player arrow set flying at the target from dx to its left, as a shot arrives.
+    /// </summary>
+    protected static GameObject ShootAt(Transform target, float dy = 0, float dx = 1)
     {
-        Engine.Mouse(x0, y0, true, false);
-        Engine.Frame();
-        Engine.Mouse(x1, y1, false, false);
-        Engine.Frame();
-        Engine.Mouse(x1, y1, false, true);
-        Engine.Frame();
+        GameObject arrow = UnityEngine.Object.Instantiate(Controil.instance.arrchypreabfab, target.position + new Vector3(-dx, dy, 0), Quaternion.identity);
+        Rigidbody2D body = arrow.AddComponent<Rigidbody2D>();
+        body.gravityScale = 0;
+        body.velocity = new Vector2(10, 0);
+        arrow.GetComponent<Arrow>().inshot = true;
+        Engine.Run(0.2f);
+        return arrow;
     }
 }

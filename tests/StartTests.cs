@@ -92,7 +92,8 @@ public class StartTests : GameTest
         Engine.Run(0.12f);
         Assert.NotSame(arrow, player.arrchy);
         Assert.Same(player.parenachy, player.arrchy.transform.parent);
-        Assert.Equal(0.385f, player.arrchy.transform.localPosition.z, 3);
+        Assert.Equal(new Vector3(0, 0.02f, 0.385f), player.arrchy.transform.localPosition);
+        Assert.Equal(21, player.Listarrchy.Count);
 
         Engine.Run(0.5f);
         Assert.True(player.delayShot);
