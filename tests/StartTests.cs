@@ -78,6 +78,7 @@ public class StartTests : GameTest
         Engine.Mouse(500, 200, false, false);
         Engine.Frame();
         Assert.Equal(26.57f, player.parent.localEulerAngles.z, 1);
+        Assert.Equal(player.ob.position, player.cung.transform.Find("String").GetComponent<LineRenderer>().GetPosition(0));
         Assert.Equal(-Vector2.Distance(new Vector2(0.833f, -0.833f), new Vector2(-1.944f, -2.222f)) / 30, player.ob.localPosition.z, 2);
 
         Engine.Mouse(500, 200, false, true);

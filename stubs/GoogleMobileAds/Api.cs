@@ -56,8 +56,6 @@ namespace GoogleMobileAds.Api
 
     public class Reward : EventArgs
     {
-        public string Type = "coins";
-        public double Amount = 1;
     }
 
     public class RewardBasedVideoAd

@@ -34,7 +34,7 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public bool enabled { get; set; } = true;
-        public Material[] materials { get; set; } = { new Material() };
+        public Material[] materials { get; } = { new Material() };
     }
 
     public class LineRenderer : Renderer

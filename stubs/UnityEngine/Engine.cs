@@ -26,7 +26,7 @@ namespace UnityEngine
             public int frame;
         }
 
-        public const float FrameTime = 0.02f;
+        internal const float FrameTime = 0.02f;
         internal static List<GameObject> objects = new List<GameObject>();
         internal static List<Timed> destroys = new List<Timed>();
         internal static List<Timed> invokes = new List<Timed>();

@@ -148,13 +148,12 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public Vector2 offset;
         internal Vector2 extent = new Vector2(1, 1);
 
         /// <summary>
         /// The body on this object or the nearest parent.
         /// </summary>
-        public Rigidbody2D attachedRigidbody
+        internal Rigidbody2D attachedRigidbody
         {
             get
             {
@@ -176,7 +175,7 @@ namespace UnityEngine
             max = new Vector2(float.MinValue, float.MinValue);
             for (int i = 0; i < 4; i++)
             {
-                Vector3 p = transform.TransformPoint(new Vector3(offset.x + (i % 2 - 0.5f) * extent.x, offset.y + (i / 2 - 0.5f) * extent.y));
+                Vector3 p = transform.TransformPoint(new Vector3((i % 2 - 0.5f) * extent.x, (i / 2 - 0.5f) * extent.y));
                 min = new Vector2(Math.Min(min.x, p.x), Math.Min(min.y, p.y));
                 max = new Vector2(Math.Max(max.x, p.x), Math.Max(max.y, p.y));
             }
