@@ -4,13 +4,6 @@ using Xunit;
 
 public class EnemyTests : GameTest
 {
-    static EnamyShoot FirstArcher()
-    {
-        Play();
-        Engine.Run(10);
-        return ManagerEnamy.instance.enamyOnSceen[0].GetComponent<EnamyShoot>();
-    }
-
     [Fact]
     public void EnemiesSpawnFromTenSecondsWhilePlayingAtFreePoints()
     {

@@ -43,6 +43,16 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>
+    /// Plays until the first enemy archer has come.
+    /// </summary>
+    protected static EnamyShoot FirstArcher()
+    {
+        Play();
+        Engine.Run(10);
+        return ManagerEnamy.instance.enamyOnSceen[0].GetComponent<EnamyShoot>();
+    }
+
+    /// <summary>
     /// A player arrow set flying at the target from dx to its left, as a shot arrives.
     /// </summary>
     protected static GameObject ShootAt(Transform target, float dy = 0, float dx = 1)

@@ -61,9 +61,7 @@ public class ItemTests : GameTest
     [Fact]
     public void TheDeathArrowHomesOnTheOldestEnemyAndKillsIt()
     {
-        Play();
-        Engine.Run(10);
-        EnamyShoot archer = ManagerEnamy.instance.enamyOnSceen[0].GetComponent<EnamyShoot>();
+        EnamyShoot archer = FirstArcher();
 
         Manageritem.instance.UsedItem(Button("ButtonArFolow"));
         Assert.Equal(0, PlayerPrefs.GetInt("DEATHBOW"));
@@ -125,9 +123,7 @@ public class ItemTests : GameTest
     [Fact]
     public void AShotKillAllItemAddsOneOfItsPowerUp()
     {
-        Play();
-        Engine.Run(10);
-        EnamyShoot archer = ManagerEnamy.instance.enamyOnSceen[0].GetComponent<EnamyShoot>();
+        EnamyShoot archer = FirstArcher();
         archer.haveitem = true;
         archer.OnDie();
         Engine.Frame();
@@ -294,9 +290,7 @@ public class ItemTests : GameTest
         Vector2 offset = Find("Background").GetComponent<Renderer>().materials[0].GetTextureOffset("_MainTex");
         Assert.Equal(1, offset.x, 1);
 
-        Play();
-        Engine.Run(10);
-        EnamyShoot archer = ManagerEnamy.instance.enamyOnSceen[0].GetComponent<EnamyShoot>();
+        EnamyShoot archer = FirstArcher();
         Collider2D hand = archer.transform.Find("Hand").GetComponent<Collider2D>();
         Assert.True(hand.isTrigger);
         hand.transform.localPosition = new Vector3(-2, 0, 0);
