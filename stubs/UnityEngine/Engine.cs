@@ -80,7 +80,7 @@ namespace UnityEngine
             Time.time += Time.deltaTime;
             foreach (MonoBehaviour mb in Running())
             {
-                if (!mb.started && mb.enabled && mb.gameObject.activeInHierarchy)
+                if (!mb.started && mb.enabled && !mb.destroyed && mb.gameObject.activeInHierarchy)
                 {
                     mb.started = true;
                     mb.Send("Start");
@@ -94,8 +94,10 @@ namespace UnityEngine
             Send("Update");
             foreach (Timed t in invokes.Where(Due).ToList())
             {
-                invokes.Remove(t);
-                ((MonoBehaviour)t.target).Send(t.method);
+                if (invokes.Remove(t))
+                {
+                    ((MonoBehaviour)t.target).Send(t.method);
+                }
             }
             foreach (Timed t in routines.Where(Due).ToList())
             {
