@@ -79,6 +79,7 @@ namespace UnityEngine
                 rb.Step(dt);
             }
             List<Collider2D> colliders = Live<Collider2D>().Where(c => c.enabled).ToList();
+            List<Rigidbody2D> bodies = colliders.Select(c => c.attachedRigidbody).ToList();
             HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < colliders.Count; i++)
             {
@@ -86,9 +87,7 @@ namespace UnityEngine
                 {
                     Collider2D a = colliders[i];
                     Collider2D b = colliders[j];
-                    Rigidbody2D ra = a.attachedRigidbody;
-                    Rigidbody2D rb = b.attachedRigidbody;
-                    if ((ra || rb) && ra != rb && a.Overlaps(b))
+                    if ((bodies[i] || bodies[j]) && bodies[i] != bodies[j] && a.Overlaps(b))
                     {
                         now.Add((a, b));
                         if (!touching.Contains((a, b)))
