@@ -40,9 +40,10 @@ namespace UnityEngine
     public class LineRenderer : Renderer
     {
         Vector3[] positions = new Vector3[0];
-        float width;
 
-        public void SetWidth(float start, float end) => width = start;
+        public void SetWidth(float start, float end)
+        {
+        }
         public void SetVertexCount(int count) => positions = new Vector3[count];
         public void SetPositions(Vector3[] points) => positions = (Vector3[])points.Clone();
         public Vector3 GetPosition(int index) => positions[index];
