@@ -115,12 +115,15 @@ public static class GameScene
         heal.AddComponent<PaticalHp>().speed = 10;
         heal.AddComponent<ParticleSystem>();
         Make("Burst", heal.transform, 0, 0).SetActive(false);
-        items.Hp = Make("Hp", null, -3, 3, "hp");
-        items.Hp.AddComponent<FlyflowSin>().hpPaticcal = heal;
+        // Pickups drift left across the field, toward the player.
+        items.Hp = Make("Hp", null, 5, 2.5f, "hp");
+        FlyflowSin hp = items.Hp.AddComponent<FlyflowSin>();
+        hp.hpPaticcal = heal;
+        hp.MoveSpeed = -2;
         Box(items.Hp, 0.6f, 0.6f, true);
 
         items.killall = Make("KillAll", prefabs, 0, 0, "dieall");
-        items.killall.AddComponent<FlyflowSin>();
+        items.killall.AddComponent<FlyflowSin>().MoveSpeed = -2;
         Box(items.killall, 0.6f, 0.6f, true);
         GameObject icons = Make("Icons", items.killall.transform, 0, 0);
         for (int i = 0; i < 3; i++)
@@ -174,12 +177,12 @@ public static class GameScene
 
         GameObject enemies = Make("ManagerEnamy", null, 0, 0);
         ManagerEnamy enemyManager = enemies.AddComponent<ManagerEnamy>();
-        float[] spawn = { 4.5f, -1, 6.5f, 0.5f, 5.5f, 2.5f, 7.8f, -1, 8, 2.8f };
+        float[] spawn = { 1.5f, -1, 3, -1, 4.5f, -1, 1.5f, 1.2f, 3, 1.2f };
         for (int i = 0; i < spawn.Length; i += 2)
         {
             Make("SpawnPoint", enemies.transform, spawn[i], spawn[i + 1]);
         }
-        enemyManager.enamyMovePosition = Make("RunnerSpawn", null, 7, -1.3f).transform;
+        enemyManager.enamyMovePosition = Make("RunnerSpawn", null, 0.3f, -1.3f).transform;
         enemyManager.enamy = MakeArcher(prefabs, hitEffect);
         enemyManager.enamyGun = MakeGunner(prefabs, explosion);
         enemyManager.enamyMove = MakeRunner(prefabs, hitEffect);
@@ -218,12 +221,16 @@ public static class GameScene
         Object.Instantiate(uimanager.makeplayer, uimanager.positionplayer.position, Quaternion.identity);
     }
 
+    /// <summary>
+    /// An object with its local pose under the parent, as a scene loads it.
+    /// </summary>
     static GameObject Make(string name, Transform parent, float x, float y, string tag = "Untagged")
     {
         GameObject go = new GameObject(name);
         go.tag = tag;
         go.transform.SetParent(parent);
         go.transform.localPosition = new Vector3(x, y, 0);
+        go.transform.localRotation = Quaternion.identity;
         return go;
     }
 

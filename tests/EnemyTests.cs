@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -31,6 +32,53 @@ public class EnemyTests : GameTest
         Assert.Equal(ManagerEnamy.instance.enamyMovePosition.position, runner.transform.position);
         first.OnDie();
         Assert.Same(runner.tagetBody, ManagerEnamy.instance.EnamyTaget());
+    }
+
+    [Fact]
+    public void FullDragsReachTheBodiesAtEverySpawnPointAndTheRunnerSpawn()
+    {
+        Play();
+        List<Vector3> bodies = ManagerEnamy.instance.tranformEnamy.Select(t => t.position + new Vector3(0, -0.2f, 0)).ToList();
+        bodies.Add(ManagerEnamy.instance.enamyMovePosition.position + new Vector3(0, -0.3f, 0));
+        float[] highest = bodies.Select(b => float.MinValue).ToArray();
+        List<GameObject> arrows = new List<GameObject>();
+        void Track(int frames)
+        {
+            for (int frame = 0; frame < frames; frame++)
+            {
+                List<Vector3> before = arrows.Select(a => a.transform.position).ToList();
+                Engine.Frame();
+                for (int i = 0; i < arrows.Count; i++)
+                {
+                    for (int b = 0; b < bodies.Count; b++)
+                    {
+                        if (before[i].x < bodies[b].x && arrows[i].transform.position.x >= bodies[b].x)
+                        {
+                            highest[b] = System.Math.Max(highest[b], arrows[i].transform.position.y);
+                        }
+                    }
+                }
+            }
+        }
+        // A 200-pixel drag draws at full speed; the bow points opposite the drag.
+        for (double angle = 10; angle <= 70; angle += 10)
+        {
+            arrows.Add(Controil.instance.arrchy);
+            float x = 700 - 200 * (float)System.Math.Cos(angle * System.Math.PI / 180);
+            float y = 300 - 200 * (float)System.Math.Sin(angle * System.Math.PI / 180);
+            Engine.Mouse(700, 300, true, false);
+            Engine.Frame();
+            Engine.Mouse(x, y, false, false);
+            Engine.Frame();
+            Engine.Mouse(x, y, false, true);
+            Track(30);
+        }
+        Track(100);
+        Assert.False(ManagerEnamy.instance.HaveEnamy());
+        for (int b = 0; b < bodies.Count; b++)
+        {
+            Assert.True(highest[b] > bodies[b].y + 0.5f, bodies[b] + " is out of reach: the highest arrow passes at " + highest[b]);
+        }
     }
 
     [Fact]
@@ -137,14 +185,21 @@ public class EnemyTests : GameTest
     {
         Engine.Run(0.1f);
         EnamyGun gun = Object.Instantiate(ManagerEnamy.instance.enamyGun, new Vector3(6, 0, 0), Quaternion.identity).GetComponent<EnamyGun>();
+        Vector3 armed = gun.bullet.transform.localPosition;
         Engine.Run(4.4f);
         GameObject arrow = ShootAt(gun.bullet.transform, 0);
 
         Assert.False(gun.bullet.GetComponent<B41Bullet>().shoot);
         Assert.False(gun.bullet.activeSelf);
         Assert.Same(gun.bullet.transform, arrow.transform.parent);
+        // Switched off mid-recoil, the rocket's coroutine ends there: the smoke it hides at the
+        // end stays, and the rocket rests until it is re-armed at the gun.
         Engine.Run(2);
+        Assert.True(gun.gun.transform.Find("Smoke").gameObject.activeSelf);
         Assert.False(Controil.instance.isdie);
+        Engine.Run(1);
+        Assert.True(gun.bullet.activeSelf);
+        Assert.Equal(armed, gun.bullet.transform.localPosition);
     }
 
     [Fact]

@@ -130,6 +130,9 @@ public class ItemTests : GameTest
         FlyflowSin item = GameObject.FindGameObjectsWithTag("dieall").Single().GetComponent<FlyflowSin>();
         Assert.True(item.transform.GetChild(0).GetChild(item.StyleItem).gameObject.activeSelf);
         string key = new[] { "ARMOR", "DEATHBOW", "RAIN" }[item.StyleItem];
+        float x = item.transform.position.x;
+        Engine.Run(1);
+        Assert.Equal(x - 2, item.transform.position.x, 1);
 
         ShootAt(item.transform, 0, 0);
         Engine.Run(2);

@@ -72,6 +72,7 @@ public class StartTests : GameTest
         Play();
         Controil player = Controil.instance;
         GameObject arrow = player.arrchy;
+        Assert.Equal(player.parent.right, arrow.transform.rotation * Vector3.forward);
 
         Engine.Mouse(700, 300, true, false);
         Engine.Frame();
@@ -94,6 +95,7 @@ public class StartTests : GameTest
         Assert.NotSame(arrow, player.arrchy);
         Assert.Same(player.parenachy, player.arrchy.transform.parent);
         Assert.Equal(new Vector3(0, 0.02f, 0.385f), player.arrchy.transform.localPosition);
+        Assert.Equal(player.parent.right, player.arrchy.transform.rotation * Vector3.forward);
         Assert.Equal(21, player.Listarrchy.Count);
 
         Engine.Run(0.5f);

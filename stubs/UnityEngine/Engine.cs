@@ -229,10 +229,6 @@ namespace UnityEngine
         /// </summary>
         internal static void Activate(GameObject g, bool on)
         {
-            if (!g.active)
-            {
-                return;
-            }
             foreach (Component c in g.components.ToList())
             {
                 if (on)
@@ -256,7 +252,7 @@ namespace UnityEngine
                     }
                 }
             }
-            foreach (Transform child in g.transform.children.ToList())
+            foreach (Transform child in g.transform.children.ToList().Where(t => t.gameObject.active))
             {
                 Activate(child.gameObject, on);
             }
