@@ -39,10 +39,10 @@ public class BallLauncher : MonoBehaviour
         transform.SetParent(null);
         if (ball && ball.GetComponent<Rigidbody2D>())
         {
-            // This sets 3D gravity, while the arc is driven by the 2D body's gravityScale and the
-            // 2D gravity setting.
+            // This sets 3D gravity, which the 2D body ignores, so its gravityScale brings 2D
+            // gravity to the gravity the arc is computed with.
             Physics.gravity = Vector3.up * gravity;
-            ball.gravityScale = 1;
+            ball.gravityScale = gravity / Physics2D.gravity.y;
             ball.velocity = CalculateLaunchData().initialVelocity;
             inshow = true;
         }
@@ -54,7 +54,7 @@ public class BallLauncher : MonoBehaviour
     {
         // Aims 0.5 below the target's y.
         float displacementY = target.y - 0.5f - ball.position.y;
-        Vector3 displacementXZ = new Vector3(target.x - ball.position.x, target.y - ball.position.y);
+        Vector3 displacementXZ = new Vector3(target.x - ball.position.x, 0);
         // Time up to the peak plus time down to the target. The second square root is NaN if the
         // target lies above the peak (displacementY > h), so h must stay above the target's
         // height.

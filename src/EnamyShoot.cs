@@ -211,7 +211,7 @@ public class EnamyShoot : MonoBehaviour
     }
     /// <summary>
     /// Three stages, each 2 s apart: go limp and flag bow and arrow, fade colliders, then destroy
-    /// the root.
+    /// the root and the detached arrow.
     /// </summary>
     public void OndesTroid()
     {
@@ -268,6 +268,7 @@ public class EnamyShoot : MonoBehaviour
         }
         if (diecheckdestrid == 3)
         {
+            Destroy(archy);
             Destroy(this.gameObject);
         }
     }

@@ -42,20 +42,27 @@ public class LoadAPIID : MonoBehaviour
         }
         else
         {
-            checkStr = w.text;
+            try
+            {
+                checkStr = w.text;
 
-            Dictionary<string, object> my = Json.Deserialize(checkStr) as Dictionary<string, object>;
+                Dictionary<string, object> my = Json.Deserialize(checkStr) as Dictionary<string, object>;
 
-            // The expected layout is gameName → admod → id{banner, fullbanner} and
-            // setting{countdie, scoredie}. A missing key or a non-integer value throws, and then
-            // Init is never called.
-            Dictionary<string, object> gameNameItem = (Dictionary<string, object>)my[gameName];
-            Dictionary<string, object> Admod = (Dictionary<string, object>)gameNameItem["admod"];
-            Dictionary<string, object> ID = (Dictionary<string, object>)Admod["id"];
-            Dictionary<string, object> setting = (Dictionary<string, object>)Admod["setting"];
-            Uimanager.instance.delay = int.Parse(setting["countdie"].ToString());
-            Uimanager.instance.delayScore = int.Parse(setting["scoredie"].ToString());
-            AdmodADS.instance.Init(ID["banner"].ToString(), ID["fullbanner"].ToString());
+                // The expected layout is gameName → admod → id{banner, fullbanner} and
+                // setting{countdie, scoredie}.
+                Dictionary<string, object> gameNameItem = (Dictionary<string, object>)my[gameName];
+                Dictionary<string, object> Admod = (Dictionary<string, object>)gameNameItem["admod"];
+                Dictionary<string, object> ID = (Dictionary<string, object>)Admod["id"];
+                Dictionary<string, object> setting = (Dictionary<string, object>)Admod["setting"];
+                Uimanager.instance.delay = int.Parse(setting["countdie"].ToString());
+                Uimanager.instance.delayScore = int.Parse(setting["scoredie"].ToString());
+                AdmodADS.instance.Init(ID["banner"].ToString(), ID["fullbanner"].ToString());
+            }
+            catch (System.Exception)
+            {
+                // Settings that can't be read, as a failed download, leave the ids already set.
+                AdmodADS.instance.Init(AdmodADS.instance.Baner, AdmodADS.instance.fullBaner);
+            }
         }
         
     }

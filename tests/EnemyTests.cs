@@ -103,12 +103,16 @@ public class EnemyTests : GameTest
     {
         EnamyShoot archer = FirstArcher();
         GameObject arrow = archer.archy;
+        BallLauncher launcher = arrow.GetComponent<BallLauncher>();
         Assert.False(archer.isArmor);
 
-        Engine.Run(4);
+        // Shot, the arrow comes down through 0.5 below its target at the target's x.
+        while (!launcher.inshow || arrow.transform.position.y > launcher.target.y - 0.5f || arrow.GetComponent<Rigidbody2D>().velocity.y > 0)
+        {
+            Engine.Frame();
+        }
+        Assert.Equal(launcher.target.x, arrow.transform.position.x, 0.1);
         Assert.Null(arrow.transform.parent);
-        Assert.Equal(1, arrow.GetComponent<Rigidbody2D>().gravityScale);
-        Assert.True(arrow.GetComponent<BallLauncher>().inshow);
         Assert.NotSame(arrow, archer.archy);
         Assert.Same(archer.parent.transform, archer.archy.transform.parent);
 
@@ -138,6 +142,13 @@ public class EnemyTests : GameTest
         Assert.Equal(1, archer.checkdie);
         Assert.True(archer.isdie);
         Assert.Equal(1, Uimanager.instance.score);
+
+        // Killed before its first shot, the archer drops an arrow whose launcher is still off;
+        // the last stage removes it with the rest.
+        GameObject dropped = archer.archy;
+        Assert.False(dropped.GetComponent<BallLauncher>().enabled);
+        Engine.Run(6.1f);
+        Assert.False(dropped);
     }
 
     [Fact]
