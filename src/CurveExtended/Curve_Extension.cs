@@ -63,7 +63,7 @@ namespace CurveExtended
         /// </summary>
         public static float CalculateLinearTangent(AnimationCurve curve, int index, int toIndex)
         {
-            return (float)(curve[index].value - curve[toIndex].value) / (curve[index].time - curve[toIndex].time);
+            return (curve[index].value - curve[toIndex].value) / (curve[index].time - curve[toIndex].time);
         }
     }
 
@@ -117,13 +117,13 @@ namespace CurveExtended
 
             if (leftRight == 0)
             {
-                value &= ~(int)6;
-                value |= (int)((int)mode) << 1;
+                value &= ~6;
+                value |= (int)mode << 1;
             }
             else
             {
-                value &= ~(int)24;
-                value |= (int)((int)mode) << 3;
+                value &= ~24;
+                value |= (int)mode << 3;
             }
 
             tangentModeField.SetValue(keyframe, value);

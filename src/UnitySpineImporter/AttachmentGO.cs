@@ -54,7 +54,7 @@ namespace UnitySpineImporter
 		[NonSerialized]
 		Dictionary<string, SkinSlotAttachment> _attachments;
 
-		public SkinSlotAttachment this[string attahcmentName]
+		public SkinSlotAttachment this[string attachmentName]
 		{
 			get
 			{
@@ -63,7 +63,7 @@ namespace UnitySpineImporter
 
 				// An unknown name throws KeyNotFoundException. Use containsAttachment to test
 				// first.
-				return _attachments[attahcmentName];
+				return _attachments[attachmentName];
 			}
 		}
 
