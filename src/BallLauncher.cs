@@ -11,9 +11,9 @@ public class BallLauncher : MonoBehaviour
     public float gravity = -18;
 
     public bool debugPath;
-    float tagetCheck;
+    float targetCheck;
     public bool inshow;
-    float distin;
+    float targetX;
 
     void Start()
     {
@@ -25,7 +25,7 @@ public class BallLauncher : MonoBehaviour
     void Update()
     {
         if(inshow == true){
-            transform.rotation = Quaternion.LookRotation((Vector3)ball.velocity); 
+            transform.rotation = Quaternion.LookRotation(ball.velocity); 
         }
         
         if(transform.position.y < -2){
@@ -86,16 +86,16 @@ public class BallLauncher : MonoBehaviour
     {
         // Half the time the landing x is a whole number from -3 to -1; otherwise it is any value
         // from -7 to 2.5.
-        int ike = Random.Range(0, 4);
-        if (ike <= 1)
+        int roll = Random.Range(0, 4);
+        if (roll <= 1)
         {
-            distin = Random.Range(-3, 0);
+            targetX = Random.Range(-3, 0);
         }
         else
         {
-            distin = Random.Range(-7f, 2.5f);
+            targetX = Random.Range(-7f, 2.5f);
         }
-        target = new Vector2(distin, 0);
+        target = new Vector2(targetX, 0);
         h = Random.Range(0.5f, 5);
         LaunchData launchData = CalculateLaunchData();
 
@@ -106,7 +106,7 @@ public class BallLauncher : MonoBehaviour
         return drawPoint;
     }
     public float GetData(){
-        return Mathf.Abs(h) + Mathf.Abs(distin);
+        return Mathf.Abs(h) + Mathf.Abs(targetX);
     }
     struct LaunchData
     {

@@ -4,27 +4,27 @@ using System.Collections.Generic;
 
 public class EnamyGun : MonoBehaviour
 {
-    private Vector2 taget;
-    private Vector2 dirTaget;
+    private Vector2 target;
+    private Vector2 dirTarget;
     public Transform body;
     private float Angle;
     public GameObject bullet;
     public bool isDie;
     public Transform instantiatePositon;
     public GameObject gun;
-    private Vector3 post;
+    private Vector3 bulletPosition;
     public int hp=2;
     public List<GameObject> postIK = new List<GameObject>();
     public List<GameObject> bodyEnamy = new List<GameObject>();
     private void Start()
     {
-        post = bullet.transform.localPosition;
-        taget = Controil.instance.transform.position;
+        bulletPosition = bullet.transform.localPosition;
+        target = Controil.instance.transform.position;
         // Angle is taken once, in degrees, from the player's starting position. Each turn step is
         // 0.5 degrees, so (int)Angle*2 steps cover it: Angle 30 gives 60 steps. A negative Angle
         // gives no steps.
         Angle = AngleBetweenVector2(Controil.instance.transform.position - this.transform.position, new Vector2(this.transform.position.x - 1, this.transform.position.y) - new Vector2(this.transform.position.x, this.transform.position.y));
-        StartCoroutine(DeolayLookAt());
+        StartCoroutine(DelayLookAt());
     }
 
     public void OnDie()
@@ -65,7 +65,7 @@ public class EnamyGun : MonoBehaviour
             Destroy(gun, 3);
         }
     }
-    private IEnumerator DeolayLookAt()
+    private IEnumerator DelayLookAt()
     {
        
         yield return new WaitForSeconds(2);
@@ -88,10 +88,10 @@ public class EnamyGun : MonoBehaviour
             yield return new WaitForSeconds(0.01f);
             body.Rotate(0, 0, -0.5f);
         }
-        StartCoroutine(DeolayLookAt());
+        StartCoroutine(DelayLookAt());
         // The fired bullet is re-armed at its starting local position.
         bullet.SetActive(true);
-        bullet.transform.localPosition = post;
+        bullet.transform.localPosition = bulletPosition;
     }
 
     // Update is called once per frame
@@ -102,9 +102,9 @@ public class EnamyGun : MonoBehaviour
 
     float AngleBetweenVector2(Vector2 vec1, Vector2 vec2)
     {
-        Vector2 diference = vec2 - vec1;
+        Vector2 difference = vec2 - vec1;
         // The sign comes from which vector is lower, so the result runs from -180 to 180.
         float sign = (vec2.y < vec1.y) ? -1.0f : 1.0f;
-        return Vector2.Angle(Vector2.right, diference) * sign;
+        return Vector2.Angle(Vector2.right, difference) * sign;
     }
 }

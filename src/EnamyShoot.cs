@@ -11,29 +11,29 @@ public class EnamyShoot : MonoBehaviour
     public GameObject preab;
     public GameObject parent;
     public GameObject groud;
-    Vector2 posttionlockat;
-    Vector2 backtaget;
+    Vector2 positionLookAt;
+    Vector2 backTarget;
     public bool GetShot;
     public Transform tagetkeocung;
     public GameObject cung;
     public Transform instantiatePositon;
-    float speedmoveachy;
+    float drawSpeed;
     Vector3 positionlast;
-    Vector3 rotaylast;
+    Vector3 rotationlast;
     public bool haveitem;
     public List<GameObject> listachy = new List<GameObject>();
     public List<GameObject> AllBody = new List<GameObject>();
     public bool isArmor;
     public GameObject showarchy;
-    float focere = 50;
-    float focereposition = 1;
+    float force = 50;
+    float forcePosition = 1;
     public List<GameObject> hpEffct = new List<GameObject>();
     public bool isdie;
     bool addScore = true;
     public int checkdie;
     public List<GameObject> armorList = new List<GameObject>();
-    int valueTick;
-    int diecheckdestrid;
+    int armorIndex;
+    int destroyStage;
     int index;
 
     public float currStrength;
@@ -42,26 +42,26 @@ public class EnamyShoot : MonoBehaviour
     void Start()
     {
 
-      int ranViewArmor= 0;
+      int armorRoll= 0;
         // A higher score raises the lowest roll. Armor needs a roll of 13 or 14 out of 0..14, so
         // the chance goes from 2/15 to 2/10 to 2/8.
         if (Uimanager.instance.score < 60)
         {
-            ranViewArmor = Random.Range(0, 15);
+            armorRoll = Random.Range(0, 15);
         }
         else if (Uimanager.instance.score < 90)
         {
-            ranViewArmor = Random.Range(5, 15);
+            armorRoll = Random.Range(5, 15);
         }
         else
         {
-            ranViewArmor = Random.Range(7, 15);
+            armorRoll = Random.Range(7, 15);
         }
 
         // At a score of 30 or below, enemies never wear armor, whatever was rolled.
         if (Uimanager.instance.score > 30)
         {
-            isArmor = ranViewArmor > 12 ? true : false;
+            isArmor = armorRoll > 12;
         }
         else
         {
@@ -78,15 +78,15 @@ public class EnamyShoot : MonoBehaviour
         }
 
         // Shuffling changes which armor piece OnBloockArmor knocks off first.
-        RanDumList();
+        ShuffleArmorList();
         // The first shot waits 1 to 2 s, so enemies spawned together do not fire at once.
         Invoke("EnbleShot", Random.Range(1, 2.0f));
         positionlast = archy.transform.localPosition;
-        rotaylast = archy.transform.localEulerAngles;
+        rotationlast = archy.transform.localEulerAngles;
         Invoke("ShowArchy", .1f);
         // Random.Range with ints excludes the top value, so 1 in 40 enemies carries an item.
-        int ran = Random.Range(0, 40);
-        if (ran == 1)
+        int itemRoll = Random.Range(0, 40);
+        if (itemRoll == 1)
         {
             haveitem = true;
             GetComponent<Animator>().enabled = true;
@@ -96,24 +96,24 @@ public class EnamyShoot : MonoBehaviour
     {
         showarchy.GetComponent<Canhcung>().enabled = true;
     }
-    void RanDumList()
+    void ShuffleArmorList()
     {
-        int ran = 0;
-        int ranv = 0;
+        int first = 0;
+        int second = 0;
         for (int i = 0; i < 20; i++)
         {
             // 20 random swaps. The loop never ends if the list has fewer than 2 entries, because
-            // ranv can never differ from ran.
-            ran = Random.Range(0, armorList.Count);
-            ranv = Random.Range(0, armorList.Count);
-            while (ranv == ran)
+            // second can never differ from first.
+            first = Random.Range(0, armorList.Count);
+            second = Random.Range(0, armorList.Count);
+            while (second == first)
             {
-                ranv = Random.Range(0, armorList.Count);
+                second = Random.Range(0, armorList.Count);
             }
 
-            GameObject value = armorList[ran];
-            armorList[ran] = armorList[ranv];
-            armorList[ranv] = value;
+            GameObject value = armorList[first];
+            armorList[first] = armorList[second];
+            armorList[second] = value;
         }
 
 
@@ -126,14 +126,14 @@ public class EnamyShoot : MonoBehaviour
     public void OnBloockArmor()
     {
 
-        armorList[valueTick].AddComponent<Rigidbody2D>();
-        armorList[valueTick].GetComponent<Rigidbody2D>().AddTorque(Random.Range(-1000, 1000));
-        armorList[valueTick].GetComponent<Rigidbody2D>().velocity = new Vector2(Random.Range(-8, 8), Random.Range(-8, 8));
+        armorList[armorIndex].AddComponent<Rigidbody2D>();
+        armorList[armorIndex].GetComponent<Rigidbody2D>().AddTorque(Random.Range(-1000, 1000));
+        armorList[armorIndex].GetComponent<Rigidbody2D>().velocity = new Vector2(Random.Range(-8, 8), Random.Range(-8, 8));
 
-        valueTick++;
-        if (valueTick == armorList.Count)
+        armorIndex++;
+        if (armorIndex == armorList.Count)
         {
-            valueTick = 0;
+            armorIndex = 0;
         }
     }
     public void OnDie()
@@ -145,7 +145,7 @@ public class EnamyShoot : MonoBehaviour
             if (haveitem)
             {
                 Manageritem.instance.ShowItemKillAll(transform.position);
-                GetComponent<EnamyShoot>().haveitem = false;
+                haveitem = false;
                 GetComponent<Animator>().enabled = false;
                 transform.Find("Canvas").gameObject.SetActive(false);
             }
@@ -166,7 +166,7 @@ public class EnamyShoot : MonoBehaviour
                     }
                     // Limbs are reparented to this enemy rather than detached, so
                     // Destroy(gameObject) at stage 3 removes any still attached.
-                    AllBody[i].transform.SetParent(this.gameObject.transform);
+                    AllBody[i].transform.SetParent(transform);
                 }
 
 
@@ -182,8 +182,8 @@ public class EnamyShoot : MonoBehaviour
                 cung.AddComponent<Rigidbody2D>();
                 cung.GetComponent<EdgeCollider2D>().enabled = true;
                 // The bow's y force is 10..50, so it is always thrown upward.
-                cung.GetComponent<Rigidbody2D>().AddForceAtPosition(new Vector2(Random.Range(-focere, focere), Random.Range(10, focere)),
-             new Vector2(Random.Range(-focereposition, focereposition), Random.Range(-focereposition, focereposition)));
+                cung.GetComponent<Rigidbody2D>().AddForceAtPosition(new Vector2(Random.Range(-force, force), Random.Range(10, force)),
+             new Vector2(Random.Range(-forcePosition, forcePosition), Random.Range(-forcePosition, forcePosition)));
             }
 
             if (archy)
@@ -196,8 +196,8 @@ public class EnamyShoot : MonoBehaviour
                 // firing.
                 archy.AddComponent<BallLauncher>().enabled = false;
                 archy.GetComponent<Rigidbody2D>().gravityScale = 1;
-                archy.GetComponent<Rigidbody2D>().AddForceAtPosition(new Vector2(Random.Range(-focere, focere), Random.Range(-focere, focere)),
-             new Vector2(Random.Range(-focereposition, focereposition), Random.Range(-focereposition, focereposition)));
+                archy.GetComponent<Rigidbody2D>().AddForceAtPosition(new Vector2(Random.Range(-force, force), Random.Range(-force, force)),
+             new Vector2(Random.Range(-forcePosition, forcePosition), Random.Range(-forcePosition, forcePosition)));
             }
             isdie = true;
             Invoke("OndesTroid", 2f);
@@ -216,8 +216,8 @@ public class EnamyShoot : MonoBehaviour
     public void OndesTroid()
     {
 
-        diecheckdestrid++;
-        if (diecheckdestrid == 1)
+        destroyStage++;
+        if (destroyStage == 1)
         {
 
             for (int i = 0; i < AllBody.Count; i++)
@@ -248,7 +248,7 @@ public class EnamyShoot : MonoBehaviour
 
         }
 
-        if (diecheckdestrid == 2)
+        if (destroyStage == 2)
         {
             for (int i = 0; i < AllBody.Count; i++)
             {
@@ -266,7 +266,7 @@ public class EnamyShoot : MonoBehaviour
             }
             Invoke("OndesTroid", 2f);
         }
-        if (diecheckdestrid == 3)
+        if (destroyStage == 3)
         {
             Destroy(archy);
             Destroy(this.gameObject);
@@ -278,18 +278,18 @@ public class EnamyShoot : MonoBehaviour
         groud.AddComponent<Rigidbody2D>();
         groud.transform.Rotate(0, 0, Random.Range(-10, 10));
     }
-    IEnumerator DelayDestroid(GameObject objeck, float time)
+    IEnumerator DelayDestroid(GameObject part, float time)
     {
         yield return new  WaitForSeconds(time);
-        objeck.GetComponent<Collider2D>().isTrigger = true;
+        part.GetComponent<Collider2D>().isTrigger = true;
         yield return new WaitForSeconds(1f);
-        Destroy(objeck);
+        Destroy(part);
     }
     void RandumPosition()
     {
         if (!GetShot)
         {
-            transform.transform.position = new Vector3(Random.Range(6, 16), Random.Range(2.5f, 7f), transform.position.z);
+            transform.position = new Vector3(Random.Range(6, 16), Random.Range(2.5f, 7f), transform.position.z);
         }
     }
     void GetArchy()
@@ -325,11 +325,11 @@ public class EnamyShoot : MonoBehaviour
             archy.transform.localEulerAngles = new Vector3(0, -90, 0);
             archy.GetComponent<BallLauncher>().enabled = true;
             archy.transform.GetChild(0).GetComponent<BoxCollider2D>().enabled = true;
-            posttionlockat = archy.GetComponent<BallLauncher>().GetPosition();
+            positionLookAt = archy.GetComponent<BallLauncher>().GetPosition();
             // Target bearing minus 180, the same bow convention as the player; Update eases toward
             // it at recoveryRate.
-            maxStrength = AngleBetweenVector2(parent.transform.position, posttionlockat) - 180;
-            speedmoveachy = archy.GetComponent<BallLauncher>().GetData();
+            maxStrength = AngleBetweenVector2(parent.transform.position, positionLookAt) - 180;
+            drawSpeed = archy.GetComponent<BallLauncher>().GetData();
             Invoke("Shot", 2);
         }
     }
@@ -356,23 +356,23 @@ public class EnamyShoot : MonoBehaviour
     {
         if (GetShot)
         {
-            // The draw distance scales with speedmoveachy/50 per second of aiming, so stronger
+            // The draw distance scales with drawSpeed/50 per second of aiming, so stronger
             // launches pull back further.
             currStrength = Mathf.MoveTowards(currStrength, maxStrength, recoveryRate * Time.deltaTime);
             parent.transform.localEulerAngles = new Vector3(0, 0, currStrength);
 
-            tagetkeocung.transform.Translate(speedmoveachy / 50 * Time.deltaTime, 0, 0);
+            tagetkeocung.transform.Translate(drawSpeed / 50 * Time.deltaTime, 0, 0);
             if (archy)
             {
-                archy.transform.Translate(0, 0, -(speedmoveachy / 50) * Time.deltaTime);
+                archy.transform.Translate(0, 0, -(drawSpeed / 50) * Time.deltaTime);
             }
         }
 
     }
     float AngleBetweenVector2(Vector2 vec1, Vector2 vec2)
     {
-        Vector2 diference = vec2 - vec1;
+        Vector2 difference = vec2 - vec1;
         float sign = (vec2.y < vec1.y) ? -1.0f : 1.0f;
-        return Vector2.Angle(Vector2.right, diference) * sign;
+        return Vector2.Angle(Vector2.right, difference) * sign;
     }
 }

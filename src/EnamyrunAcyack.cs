@@ -4,8 +4,8 @@ public class EnamyrunAcyack : MonoBehaviour
 {
     public GameObject instanceefct;
 
-    float focere = 5000;
-    float focereposition = 1;
+    float force = 5000;
+    float forcePosition = 1;
     // Use this for initialization
     void Start ()
     {
@@ -30,7 +30,7 @@ public class EnamyrunAcyack : MonoBehaviour
                     Uimanager.instance.StartCoroutine(Uimanager.instance.ChanGevalueSlide(Controil.instance.checkDie));
 
                     coll.transform.root.gameObject.GetComponent<Controil>().OnDie();
-                    coll.gameObject.GetComponent<Rigidbody2D>().AddForceAtPosition(new Vector2(Random.Range(-focere, focere), Random.Range(-focere, focere)), new Vector2(Random.Range(-focereposition, focereposition), Random.Range(-focereposition, focereposition)));
+                    coll.gameObject.GetComponent<Rigidbody2D>().AddForceAtPosition(new Vector2(Random.Range(-force, force), Random.Range(-force, force)), new Vector2(Random.Range(-forcePosition, forcePosition), Random.Range(-forcePosition, forcePosition)));
                 }
             }
             Manageritem.instance.CheckHp(transform.position);

@@ -32,17 +32,17 @@ public class Enmayrun : MonoBehaviour
 
     bool isdie;
 
-    float taget;
+    float targetX;
     float time;
 
-    float focere = 100;
-    float focereposition = 1;
+    float force = 100;
+    float forcePosition = 1;
     void Start()
     {
         checkdie = 0;
         // The player's x is read once at spawn, so later player movement does not change where it
         // stops.
-        taget = Controil.instance.transform.position.x;
+        targetX = Controil.instance.transform.position.x;
         // Integer division: speed rises by 1 per full 100 points and is capped at 3.
         amin.speed = 1 + Uimanager.instance.score / 100;
         if(amin.speed > 3)
@@ -75,7 +75,7 @@ public class Enmayrun : MonoBehaviour
         gameObject.AddComponent<Rigidbody>();
         Destroy(gameObject, 2f);
     }
-    bool call = true;
+    bool canAttack = true;
     // Update is called once per frame
     void Update()
     {
@@ -87,15 +87,15 @@ public class Enmayrun : MonoBehaviour
         boxlength.transform.eulerAngles = new Vector3(0, 0, tagetLength.transform.eulerAngles.z);
         boxax.transform.position = tagetax.transform.position;
         boxax.transform.eulerAngles = new Vector3(0, 0, tagetax.transform.eulerAngles.z - 40);
-        if (boxBody.transform.position.x <= taget + 2.1f)
+        if (boxBody.transform.position.x <= targetX + 2.1f)
         {
-            if (call)
+            if (canAttack)
             {
                 amin.SetTrigger("acttack");
                 time += Time.deltaTime;
                 if (time >= 4f)
                 {
-                    call = false;
+                    canAttack = false;
                     amin.SetBool("back", true);
                     amin.gameObject.transform.localEulerAngles = new Vector3(0, 180, 0);
                 }

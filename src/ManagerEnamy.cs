@@ -17,7 +17,7 @@ public class ManagerEnamy : MonoBehaviour
     public GameObject enamyGun;
     public Transform enamyMovePosition;
 
-    int check;
+    int spawnCount;
     public float timeDelay = 2;
 
     public int enamySceen = 4;
@@ -31,11 +31,11 @@ public class ManagerEnamy : MonoBehaviour
     {
         Debug.Log("dfđfg");
         instance = this;
-        GetArChyPositon();
+        GetSpawnPoints();
         Invoke("MakeEnamy", 10);
     }
 
-    void GetArChyPositon()
+    void GetSpawnPoints()
     {
         foreach (Transform ob in transform)
         {
@@ -58,10 +58,10 @@ public class ManagerEnamy : MonoBehaviour
         {
             // Spawn points are removed once used, so an empty list would make this index out of
             // range.
-            int a = Random.RandomRange(0, tranformEnamy.Count);
-            while (tranformEnamy[a] == null)
+            int point = Random.Range(0, tranformEnamy.Count);
+            while (tranformEnamy[point] == null)
             {
-                a = Random.RandomRange(0, tranformEnamy.Count);
+                point = Random.Range(0, tranformEnamy.Count);
             }
 
             // Past 20 points, roughly one spawn in five (enamyAdd == 0) is the gun enemy;
@@ -86,23 +86,23 @@ public class ManagerEnamy : MonoBehaviour
             }
 
 
-            GameObject ob = Instantiate(enamyToMake, tranformEnamy[a].position, Quaternion.identity);
+            GameObject ob = Instantiate(enamyToMake, tranformEnamy[point].position, Quaternion.identity);
 
             if(enamyAdd != 0)
             { 
-                ob.GetComponent<EnamyShoot>().instantiatePositon = tranformEnamy[a];
+                ob.GetComponent<EnamyShoot>().instantiatePositon = tranformEnamy[point];
             }
             else
             {
-                ob.GetComponent<EnamyGun>().instantiatePositon = tranformEnamy[a];
+                ob.GetComponent<EnamyGun>().instantiatePositon = tranformEnamy[point];
             }
             // The point is taken out of rotation so two enemies never share it; OnRePlay rebuilds
             // the list from the children.
-            tranformEnamy.Remove(tranformEnamy[a]);
+            tranformEnamy.Remove(tranformEnamy[point]);
             enamyOnSceen.Add(ob);
-            check++;
+            spawnCount++;
             // Every tenth regular spawn also adds a moving enemy, which uses no spawn point.
-            if(check % 10 == 0)
+            if(spawnCount % 10 == 0)
             {
                 GameObject obj = Instantiate(enamyMove, enamyMovePosition.position, Quaternion.identity);
                 obj.transform.eulerAngles = new Vector3(0, -20, 0);
@@ -113,15 +113,7 @@ public class ManagerEnamy : MonoBehaviour
     }
     public bool HaveEnamy()
     {
-        bool haveEnamy = false;
-        if (enamyOnSceen.Count > 0)
-        {
-            haveEnamy = true;
-        }
-        else
-        {
-        }
-        return haveEnamy;
+        return enamyOnSceen.Count > 0;
     }
 
     /// <summary>
@@ -130,17 +122,17 @@ public class ManagerEnamy : MonoBehaviour
     /// </summary>
     public Transform EnamyTaget()
     {
-        Transform taget = null;
+        Transform target = null;
         // Enmayrun enemies are aimed at a nested child rather than their root transform.
         if (enamyOnSceen[0].GetComponent<Enmayrun>())
         {
-            taget = enamyOnSceen[0].gameObject.transform.GetChild(0).transform.GetChild(0);
+            target = enamyOnSceen[0].transform.GetChild(0).GetChild(0);
         }
         else
         {
-            taget = enamyOnSceen[0].gameObject.transform;
+            target = enamyOnSceen[0].transform;
         }
-        return taget;
+        return target;
     }
     /// <summary>
     /// Resets spawn points and counters for a new round; the enemy objects themselves are destroyed
@@ -150,7 +142,7 @@ public class ManagerEnamy : MonoBehaviour
     {
         tranformEnamy.Clear();
         enamyOnSceen.Clear();
-        check = 0;
-        GetArChyPositon();
+        spawnCount = 0;
+        GetSpawnPoints();
     }
 }

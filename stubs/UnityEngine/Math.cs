@@ -285,7 +285,5 @@ namespace UnityEngine
         {
             return min + (int)Math.Floor(random.NextDouble() * (max - min));
         }
-
-        public static int RandomRange(int min, int max) => Range(min, max);
     }
 }
