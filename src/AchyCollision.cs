@@ -159,7 +159,7 @@ public class AchyCollision : MonoBehaviour
                         // exactly 2, so later hits don't repeat it.
                         if (coll.transform.root && coll.transform.root.gameObject.GetComponent<EnamyShoot>() && coll.transform.root.gameObject.GetComponent<EnamyShoot>().checkdie >= 2)
                         {
-                            StartCoroutine(GetAchy(coll.gameObject, parent.GetComponent<Rigidbody2D>().velocity));
+                            StartCoroutine(LaunchPart(coll.gameObject, parent.GetComponent<Rigidbody2D>().velocity));
                             if(coll.transform.root.gameObject.GetComponent<EnamyShoot>().checkdie == 2){
                                  coll.transform.root.gameObject.GetComponent<EnamyShoot>().OnDie();
                             }
@@ -175,16 +175,16 @@ public class AchyCollision : MonoBehaviour
                         if (coll.gameObject.name == "H" && coll.transform.root.gameObject.GetComponent<EnamyShoot>().checkdie < 4 && coll.transform.root.gameObject.GetComponent<EnamyShoot>())
                         {
                             coll.transform.root.gameObject.GetComponent<EnamyShoot>().OnDie();
-                            StartCoroutine(GetAchy(coll.gameObject, parent.GetComponent<Rigidbody2D>().velocity));
+                            StartCoroutine(LaunchPart(coll.gameObject, parent.GetComponent<Rigidbody2D>().velocity));
                         }
                     }
                     else if (coll.gameObject.name != "CH")
                     {
-                          StartCoroutine(GetAchy(coll.gameObject, parent.GetComponent<Rigidbody2D>().velocity));
+                          StartCoroutine(LaunchPart(coll.gameObject, parent.GetComponent<Rigidbody2D>().velocity));
                     }
                     if(coll.gameObject.name == "CH"){
                         Debug.Log("CMMM");
-                         StartCoroutine(GetAchy(coll.gameObject, parent.GetComponent<Rigidbody2D>().velocity));
+                         StartCoroutine(LaunchPart(coll.gameObject, parent.GetComponent<Rigidbody2D>().velocity));
                     }
                    
                     // The body is removed last because the coroutines above read the arrow's
@@ -203,9 +203,9 @@ public class AchyCollision : MonoBehaviour
             }
             
             parent.gameObject.GetComponent<Arrow>().inshot = false;
-            // The velocity was set to zero just above, so GetAchy receives a zero vector here.
+            // The velocity was set to zero just above, so LaunchPart receives a zero vector here.
             if(parent.GetComponent<Rigidbody2D>())
-            StartCoroutine(GetAchy(coll.gameObject, parent.GetComponent<Rigidbody2D>().velocity));
+            StartCoroutine(LaunchPart(coll.gameObject, parent.GetComponent<Rigidbody2D>().velocity));
         }
         if (coll.gameObject.CompareTag("tuong"))
         {
@@ -265,14 +265,14 @@ public class AchyCollision : MonoBehaviour
     /// <summary>
     /// A zero-second wait defers the launch until after this frame's physics step.
     /// </summary>
-    IEnumerator GetAchy(GameObject ob, Vector2 vt)
+    IEnumerator LaunchPart(GameObject ob, Vector2 velocity)
     {
         yield return new WaitForSeconds(0);
         if (ob && ob.GetComponent<Rigidbody2D>())
         {
-            // The vertical speed is squared, so it always comes out zero or upward. vt.y = -6
+            // The vertical speed is squared, so it always comes out zero or upward. velocity.y = -6
             // gives 36/3 = 12.
-            ob.GetComponent<Rigidbody2D>().velocity = new Vector2(vt.x , vt.y*vt.y/3);
+            ob.GetComponent<Rigidbody2D>().velocity = new Vector2(velocity.x , velocity.y*velocity.y/3);
         }
         else
         {

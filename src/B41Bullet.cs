@@ -15,14 +15,14 @@ public class B41Bullet : MonoBehaviour
     GameObject gun;
     GameObject body;
     Transform parent;
-    Vector3 taget;
+    Vector3 target;
     public GameObject effct;
     void Start()
     {
         shoot = false;
         parent = transform.parent;
         // The target is read once when the rocket starts, so later player movement is ignored.
-        taget = Controil.instance.transform.position;
+        target = Controil.instance.transform.position;
         smokeBullet = transform.GetChild(0).gameObject;
         smoke = transform.GetChild(1).gameObject;
         gun = transform.parent.gameObject;
@@ -80,7 +80,7 @@ public class B41Bullet : MonoBehaviour
             GetComponent<Rigidbody2D>().velocity = direction;
             // The target must sit to the left of the rocket, so the hit fires once the rocket
             // passes the player's x.
-            if(taget.x > transform.position.x){
+            if(target.x > transform.position.x){
                 DestroyBullet(true);
             }
             

@@ -4,13 +4,13 @@ using UnityEngine;
 
 public class CameraEffct : MonoBehaviour
 {
-    Vector3 post;
+    Vector3 startPosition;
     public static CameraEffct instance;
     // Start is called before the first frame update
     void Start()
     {
         instance = this;
-        post = transform.position;
+        startPosition = transform.position;
     }
 
     // Update is called once per frame
@@ -25,7 +25,7 @@ public class CameraEffct : MonoBehaviour
     public IEnumerator VidrateCamera()
     {
         for(int i = 0 ; i < 40;i++){
-            transform.position = post;
+            transform.position = startPosition;
         
         yield return new WaitForSeconds(0.005f);
       
@@ -34,6 +34,6 @@ public class CameraEffct : MonoBehaviour
             transform.position.z);
         yield return new WaitForSeconds(0.005f);
         }
-         transform.position = post;
+         transform.position = startPosition;
     }
 }

@@ -18,7 +18,7 @@ public class Controil : MonoBehaviour
     public Transform tagetPosition;
     public GameObject armor;
     public bool delayShot;
-    Vector3 rotay;
+    Vector3 rotation;
     Vector3 position;
     public GameObject cung;
     public bool isdie;
@@ -28,7 +28,7 @@ public class Controil : MonoBehaviour
     Vector2 pointcheck;//diem xac dinh nhay giua
     Vector2 pointen;//diem tha ra
     bool getdown;
-    float moveacheed;
+    float drawDepth;
     public Transform PointCheck;
     Vector3 pos;
     public Transform ob;
@@ -36,8 +36,8 @@ public class Controil : MonoBehaviour
     public List<GameObject> Listarrchy = new List<GameObject>();
     int index = 1;
     public List<GameObject> AllBody = new List<GameObject>();
-    float focere = 50;
-    float focereposition = 1;
+    float force = 50;
+    float forcePosition = 1;
     public int checkDie = 100;
     Styletouch gettouch = Styletouch.isnull;
     /// <summary>
@@ -97,15 +97,15 @@ public class Controil : MonoBehaviour
             cung.GetComponent<EdgeCollider2D>().enabled = true;
             // Random force up to 50 per axis, applied up to 1 unit from the world origin, so the
             // bow tumbles differently on each death.
-            cung.GetComponent<Rigidbody2D>().AddForceAtPosition(new Vector2(Random.Range(-focere, focere), Random.Range(-focere, focere)),
-new Vector2(Random.Range(-focereposition, focereposition), Random.Range(-focereposition, focereposition)));
+            cung.GetComponent<Rigidbody2D>().AddForceAtPosition(new Vector2(Random.Range(-force, force), Random.Range(-force, force)),
+new Vector2(Random.Range(-forcePosition, forcePosition), Random.Range(-forcePosition, forcePosition)));
             if (!arrchy.GetComponent<Rigidbody2D>())
             {
                 arrchy.AddComponent<Rigidbody2D>();
             }
             arrchy.GetComponent<Rigidbody2D>().gravityScale = 1;
-            arrchy.GetComponent<Rigidbody2D>().AddForceAtPosition(new Vector2(Random.Range(-focere, focere), Random.Range(-focere, focere)),
-new Vector2(Random.Range(-focereposition, focereposition), Random.Range(-focereposition, focereposition)));
+            arrchy.GetComponent<Rigidbody2D>().AddForceAtPosition(new Vector2(Random.Range(-force, force), Random.Range(-force, force)),
+new Vector2(Random.Range(-forcePosition, forcePosition), Random.Range(-forcePosition, forcePosition)));
 
             isdie = true;
             Uimanager.instance.OnLost();
@@ -128,7 +128,7 @@ new Vector2(Random.Range(-focereposition, focereposition), Random.Range(-focerep
         {
             Listarrchy[i].SetActive(false);
         }
-        rotay = arrchy.transform.localEulerAngles;
+        rotation = arrchy.transform.localEulerAngles;
         position = arrchy.transform.localPosition;
     }
 
@@ -139,7 +139,7 @@ new Vector2(Random.Range(-focereposition, focereposition), Random.Range(-focerep
         // Z is pinned at 0.385 instead of the stored local z, so the new arrow always sits at the
         // same depth in the bow.
         arrchy.transform.localPosition = new Vector3(position.x, position.y, 0.385f);
-        arrchy.transform.localEulerAngles = rotay;
+        arrchy.transform.localEulerAngles = rotation;
         arrchy.SetActive(true);
         arrchy.GetComponent<Arrow>().inshot = false;
     }
@@ -151,7 +151,7 @@ new Vector2(Random.Range(-focereposition, focereposition), Random.Range(-focerep
 
         // Launch direction runs from parent to taget, so the speed multiplier scales a vector
         // whose length is set by the rig.
-        Vector2 vectorol = taget.position - parent.position;
+        Vector2 direction = taget.position - parent.position;
         SoundManager.Instance.GetSoundArchiShoot();
         arrchy.SetActive(true);
         if (!arrchy.GetComponent<Rigidbody2D>())
@@ -160,7 +160,7 @@ new Vector2(Random.Range(-focereposition, focereposition), Random.Range(-focerep
         }
 
         arrchy.GetComponent<Rigidbody2D>().gravityScale = 1;
-        arrchy.GetComponent<Rigidbody2D>().velocity = vectorol * speed;
+        arrchy.GetComponent<Rigidbody2D>().velocity = direction * speed;
         arrchy.transform.SetParent(null);
         arrchy.GetComponent<Arrow>().inshot = true;
 
@@ -228,16 +228,15 @@ new Vector2(Random.Range(-focereposition, focereposition), Random.Range(-focerep
                         if (PointCheck.position.x < pointst.x)
                         {
 
-                            moveacheed = Vector2.Distance(pointst, PointCheck.position);
+                            drawDepth = Vector2.Distance(pointst, PointCheck.position);
                             // Draw depth is drag/30, capped at 0.4. A 6-unit drag pulls the arrow
                             // back 0.2 along local -z.
-                            moveacheed = moveacheed / 30;
-                            if (moveacheed >= 0.4f)
+                            drawDepth = drawDepth / 30;
+                            if (drawDepth >= 0.4f)
                             {
-                                moveacheed = 0.4f;
+                                drawDepth = 0.4f;
                             }
-                            float cd = -moveacheed;
-                            ob.transform.localPosition = new Vector3(0, 0, cd);
+                            ob.transform.localPosition = new Vector3(0, 0, -drawDepth);
                             // Subtracting 180 points the bow opposite the drag, so pulling back
                             // and left aims forward and right.
                             parent.transform.localEulerAngles = new Vector3(0, 0, AngleBetweenVector2(pointst, PointCheck.position) - 180);
@@ -257,11 +256,11 @@ new Vector2(Random.Range(-focereposition, focereposition), Random.Range(-focerep
     }
     float AngleBetweenVector2(Vector2 vec1, Vector2 vec2)
     {
-        Vector2 diference = vec2 - vec1;
+        Vector2 difference = vec2 - vec1;
         // Vector2.Angle returns 0..180, so the sign is taken from the y difference to give a
         // -180..180 bearing.
         float sign = (vec2.y < vec1.y) ? -1.0f : 1.0f;
-        return Vector2.Angle(Vector2.right, diference) * sign;
+        return Vector2.Angle(Vector2.right, difference) * sign;
     }
 
     private void OnDestroy()

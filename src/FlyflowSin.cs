@@ -82,15 +82,15 @@ public class FlyflowSin : MonoBehaviour
 
     }
 
-    int xx;
+    int destroyCalls;
     /// <summary>
     ///  move all in destroi items
     /// </summary>
     public void OnDestroyOb()
     {
         // Counter ensures the effect and destruction start only on the first call.
-        xx++;
-        if(xx == 1) { 
+        destroyCalls++;
+        if(destroyCalls == 1) { 
             transform.GetChild(2).gameObject.SetActive(true);
             Destroy(gameObject, 0.1f);
         }

@@ -8,15 +8,15 @@ using UnityEngine;
 /// </summary>
 public class PaticalHp : MonoBehaviour
 {
-    Vector2 taget;
+    Vector2 target;
     public float speed;
     bool move;
     void Start()
     {
         SoundManager.Instance.HP.Play();
         // The target is fixed at spawn, so later player movement is not followed.
-        taget = Controil.instance.gameObject.transform.position;
-        StartCoroutine(delay());
+        target = Controil.instance.gameObject.transform.position;
+        StartCoroutine(Drift());
         move = true;
     }
 
@@ -25,12 +25,12 @@ public class PaticalHp : MonoBehaviour
     {
         if (move)
         {
-            transform.position = Vector2.MoveTowards(transform.position, taget, speed * Time.deltaTime);
+            transform.position = Vector2.MoveTowards(transform.position, target, speed * Time.deltaTime);
             // Exact equality works because MoveTowards returns the target itself once it is within
             // one step.
-            if (transform.position.y == taget.y)
+            if (transform.position.y == target.y)
             {
-                if (transform.position.x == taget.x)
+                if (transform.position.x == target.x)
                 {
                     Stop();
                 }
@@ -52,14 +52,14 @@ public class PaticalHp : MonoBehaviour
         Uimanager.instance.StartCoroutine(Uimanager.instance.ChanGevalueSlide(50));
         Destroy(gameObject,2);
     }
-    IEnumerator delay()
+    IEnumerator Drift()
     {
-        float xx = UnityEngine.Random.Range(-0.5f, 0.5f);
-        float yy = UnityEngine.Random.Range(-0.5f, 0.5f);
+        float stepX = UnityEngine.Random.Range(-0.5f, 0.5f);
+        float stepY = UnityEngine.Random.Range(-0.5f, 0.5f);
         for (int a = 0; a < 100; a++)
         {
             yield return new WaitForSeconds(0.005f);
-            transform.Translate(xx / 3, yy / (3), 0);
+            transform.Translate(stepX / 3, stepY / 3, 0);
             if (!move) break;
         }
     }

@@ -6,9 +6,9 @@ using UnityEngine;
 /// </summary>
 public class Paticcalldieall : MonoBehaviour
 {
-    Transform taget;
+    Transform target;
 
-    int moto = -1;
+    int itemType = -1;
 	// Use this for initialization
 	void Start ()
     {
@@ -16,17 +16,17 @@ public class Paticcalldieall : MonoBehaviour
         Destroy(gameObject, 3f);
         // Reads StyleItem before detaching from the parent; values 0 to 2 pick armor, follow and
         // rain.
-        moto = transform.parent.GetComponent<FlyflowSin>().StyleItem;
-        switch (moto)
+        itemType = transform.parent.GetComponent<FlyflowSin>().StyleItem;
+        switch (itemType)
         {
             case 2:
-                taget = Manageritem.instance.rainArcher.transform;
+                target = Manageritem.instance.rainArcher.transform;
                 break;
             case 1:
-                taget = Manageritem.instance.folowArcher.transform;
+                target = Manageritem.instance.folowArcher.transform;
                 break;
             case 0:
-                taget = Manageritem.instance.armorArcher.transform;
+                target = Manageritem.instance.armorArcher.transform;
                 break;
         }
 
@@ -36,15 +36,15 @@ public class Paticcalldieall : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
     {
-        Debug.Log(moto);
-        if(moto != -1)
+        Debug.Log(itemType);
+        if(itemType != -1)
         {
-            transform.position = Vector3.MoveTowards(transform.position, taget.position, 20 * Time.deltaTime);
+            transform.position = Vector3.MoveTowards(transform.position, target.position, 20 * Time.deltaTime);
             // Exact equality works because MoveTowards lands on the target once it is within one
             // step.
-            if(transform.position == taget.position)
+            if(transform.position == target.position)
             {
-                switch (moto)
+                switch (itemType)
                 {
                     case 2:
                         Manageritem.instance.rainArcherCount++;

@@ -43,7 +43,7 @@ public class TestMove : MonoBehaviour
             if (ManagerEnamy.instance.HaveEnamy())
             {
 
-                speedMoveTo = (Vector2)(ManagerEnamy.instance.EnamyTaget().position - transform.position);
+                speedMoveTo = ManagerEnamy.instance.EnamyTaget().position - transform.position;
                 speedMoveTo = speedMoveTo.normalized;
                 speedMoveTo = speedMoveTo * 2f;
             }
