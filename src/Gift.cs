@@ -90,10 +90,10 @@ public class Gift : MonoBehaviour
             giftMin.transform.localScale = giftMin.transform.localScale + new Vector3(.6f, .6f, .6f);
             giftMin.GetComponent<Animator>().enabled = true;
             string value = giftMin.transform.GetChild(0).GetChild(1).GetComponent<Text>().text;
-            // Drops the "X " prefix written by ActiveIteamImage, so "X 200" parses as 200.
+            // Drops the "X " prefix written by ActiveItemImage, so "X 200" parses as 200.
             value = value.Substring(2);
             Debug.Log(value);
-            // The switch keys on the label text set in ActiveIteamImage; both places must change
+            // The switch keys on the label text set in ActiveItemImage; both places must change
             // together.
             switch (giftMin.transform.GetChild(0).GetChild(2).gameObject.GetComponent<Text>().text)
             {
@@ -137,54 +137,54 @@ public class Gift : MonoBehaviour
                     // 1000 in steps of 100.
                     if (ranPromotion >= 2)
                     {
-                        ActiveIteamImage(listGift[i], 0, Random.Range(2, 4) * 100);
+                        ActiveItemImage(listGift[i], 0, Random.Range(2, 4) * 100);
                     }
                     else
                     {
-                        ActiveIteamImage(listGift[i], 0, Random.Range(2, 11) * 100);
+                        ActiveItemImage(listGift[i], 0, Random.Range(2, 11) * 100);
                     }
 
                     break;
                 case 1:
-                    ActiveIteamImage(listGift[i], 1, Random.Range(1, 3));
+                    ActiveItemImage(listGift[i], 1, Random.Range(1, 3));
                     break;
                 case 2:
-                    ActiveIteamImage(listGift[i], 2, Random.Range(1, 3));
+                    ActiveItemImage(listGift[i], 2, Random.Range(1, 3));
                     break;
                 case 3:
                     // Integer Range excludes the top value, so Death is always 1.
-                    ActiveIteamImage(listGift[i], 3, Random.Range(1, 2));
+                    ActiveItemImage(listGift[i], 3, Random.Range(1, 2));
                     break;
                 case 4:
                 case 5:
                 case 6:
-                    ActiveIteamImage(listGift[i], 0, Random.Range(1, 11) * 10);
+                    ActiveItemImage(listGift[i], 0, Random.Range(1, 11) * 10);
                     break;
             }
         }
 
     }
-    void ActiveIteamImage(GameObject ob, int index, int value)
+    void ActiveItemImage(GameObject ob, int index, int value)
     {
         ob.transform.GetChild(0).GetChild(1).GetComponent<Text>().text = "X " + value.ToString();
         for (int i = 0; i < 4; i++)
         {
             // Shows only the icon for index, out of 4 child icons.
-            ob.transform.GetChild(0).GetChild(0).GetChild(i).gameObject.SetActive(i == index ? true : false);
+            ob.transform.GetChild(0).GetChild(0).GetChild(i).gameObject.SetActive(i == index);
         }
         switch (index)
         {
             case 0:
-                ob.transform.GetChild(0).GetChild(2).gameObject.GetComponent<UnityEngine.UI.Text>().text = "Coins";
+                ob.transform.GetChild(0).GetChild(2).gameObject.GetComponent<Text>().text = "Coins";
                 break;
             case 1:
-                ob.transform.GetChild(0).GetChild(2).gameObject.GetComponent<UnityEngine.UI.Text>().text = "Armor";
+                ob.transform.GetChild(0).GetChild(2).gameObject.GetComponent<Text>().text = "Armor";
                 break;
             case 2:
-                ob.transform.GetChild(0).GetChild(2).gameObject.GetComponent<UnityEngine.UI.Text>().text = "Rain";
+                ob.transform.GetChild(0).GetChild(2).gameObject.GetComponent<Text>().text = "Rain";
                 break;
             case 3:
-                ob.transform.GetChild(0).GetChild(2).gameObject.GetComponent<UnityEngine.UI.Text>().text = "Death";
+                ob.transform.GetChild(0).GetChild(2).gameObject.GetComponent<Text>().text = "Death";
                 break;
         }
     }

@@ -6,7 +6,7 @@ using UnityEngine;
 public class LoadAPIID : MonoBehaviour
 {
     public static LoadAPIID instance;
-    private string checkStr;
+    private string settingsText;
     public string linkId;
     public string gameName;
     public string urlLinkGameLike;
@@ -44,13 +44,13 @@ public class LoadAPIID : MonoBehaviour
         {
             try
             {
-                checkStr = w.text;
+                settingsText = w.text;
 
-                Dictionary<string, object> my = Json.Deserialize(checkStr) as Dictionary<string, object>;
+                Dictionary<string, object> data = Json.Deserialize(settingsText) as Dictionary<string, object>;
 
                 // The expected layout is gameName → admod → id{banner, fullbanner} and
                 // setting{countdie, scoredie}.
-                Dictionary<string, object> gameNameItem = (Dictionary<string, object>)my[gameName];
+                Dictionary<string, object> gameNameItem = (Dictionary<string, object>)data[gameName];
                 Dictionary<string, object> Admod = (Dictionary<string, object>)gameNameItem["admod"];
                 Dictionary<string, object> ID = (Dictionary<string, object>)Admod["id"];
                 Dictionary<string, object> setting = (Dictionary<string, object>)Admod["setting"];

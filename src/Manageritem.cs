@@ -150,12 +150,12 @@ public class Manageritem : MonoBehaviour
     /// Child 1 is the count label and child 0 the usable overlay. The overlay is left alone while
     /// any power-up is cooling down, so a running dial is not switched off by a refresh.
     /// </summary>
-    private void LoadItem(GameObject OB, int Count)
+    private void LoadItem(GameObject item, int count)
     {
-        OB.transform.GetChild(1).GetComponent<Text>().text = Count.ToString();
+        item.transform.GetChild(1).GetComponent<Text>().text = count.ToString();
         if (onDelayRain && onDelayFolow && onDelayArmor)
         {
-            OB.transform.GetChild(0).gameObject.SetActive(Count > 0 ? true : false);
+            item.transform.GetChild(0).gameObject.SetActive(count > 0);
         }
     }
     /// <summary>
@@ -178,8 +178,7 @@ public class Manageritem : MonoBehaviour
     /// </summary>
     public GameObject GetAchy()
     {
-        GameObject a = null;
-        a = archylist[index];
+        GameObject a = archylist[index];
         a.SetActive(true);
         index++;
         if (index == archylist.Count)
@@ -199,7 +198,7 @@ public class Manageritem : MonoBehaviour
     }
     public void ShowItemKillAll(Vector2 pos)
     {
-        GameObject play = Instantiate(killall, pos, Quaternion.identity);
+        Instantiate(killall, pos, Quaternion.identity);
     }
 
     /// <summary>
@@ -287,7 +286,7 @@ public class Manageritem : MonoBehaviour
     /// if that count was above zero. The ready flag is restored after the dial, so a second use
     /// cannot start mid-cooldown.
     /// </summary>
-    public System.Collections.IEnumerator DelayClock(GameObject clockDelay,float time,int Count)
+    public System.Collections.IEnumerator DelayClock(GameObject clockDelay,float time,int count)
     {
 
         switch (clockDelay.name)
@@ -303,7 +302,7 @@ public class Manageritem : MonoBehaviour
                     imagearmor.fillAmount -= 0.01f;
                     yield return new WaitForSeconds(time / 100);
                 }
-                clockDelay.transform.GetChild(0).gameObject.SetActive(Count > 0 ? true : false);
+                clockDelay.transform.GetChild(0).gameObject.SetActive(count > 0);
                 imagearmor.fillAmount = 1;
                 Controil.instance.armor.gameObject.SetActive(false);
                 onDelayArmor = true;
@@ -317,10 +316,10 @@ public class Manageritem : MonoBehaviour
                     image.fillAmount -= 0.01f;
                     yield return new WaitForSeconds(time / 100);
                 }
-                clockDelay.transform.GetChild(0).gameObject.SetActive(Count > 0 ? true : false);
+                clockDelay.transform.GetChild(0).gameObject.SetActive(count > 0);
                 image.fillAmount = 1;
                 onDelayRain = true;
-                clockDelay.transform.GetChild(0).gameObject.SetActive(Count > 0 ? true : false);
+                clockDelay.transform.GetChild(0).gameObject.SetActive(count > 0);
                 break;
             case "ButtonArFolow":
                 // The death arrow starts at the button's x and y but keeps its own z. It stays
@@ -336,9 +335,9 @@ public class Manageritem : MonoBehaviour
                     image1.fillAmount -= 0.01f;
                     yield return new WaitForSeconds(time / 100);
                 }
-                clockDelay.transform.GetChild(0).gameObject.SetActive(Count > 0 ? true : false);
+                clockDelay.transform.GetChild(0).gameObject.SetActive(count > 0);
                 image1.fillAmount = 1;
-                clockDelay.transform.GetChild(0).gameObject.SetActive(Count > 0 ? true : false);
+                clockDelay.transform.GetChild(0).gameObject.SetActive(count > 0);
                 onDelayFolow = true;
                 arowDeath.GetComponent<TestMove>().OnFalseObject();
                 arowDeath.SetActive(false);
@@ -361,41 +360,41 @@ public class Manageritem : MonoBehaviour
         for(int i = 0; i < updateBtn.Count; i++)
         {
             updateBtn[i].transform.Find("Slider").gameObject.GetComponent<Slider>().value = PlayerPrefs.GetInt(updateBtn[i].name);
-            int a = PlayerPrefs.GetInt(updateBtn[i].name);
-            int kq = 0;
+            int level = PlayerPrefs.GetInt(updateBtn[i].name);
+            int price = 0;
             // Upgrade price by current level: 0→100, 1→200, 2→400, 3→800, 4→1200, 5→2500. Level 6,
-            // and any level not listed, leaves kq at 0 and shows "Full level".
-            switch (a)
+            // and any level not listed, leaves price at 0 and shows "Full level".
+            switch (level)
             {
                 case 0:
-                    kq = 100;
+                    price = 100;
                     break;
                 case 1:
-                     kq = 200;
+                     price = 200;
                     break;
                 case 2:
-                     kq = 400;
+                     price = 400;
                     break;
                 case 3:
-                     kq = 800;
+                     price = 800;
                     break;
                 case 4:
-                     kq = 1200;
+                     price = 1200;
                     break;
                 case 5:
-                     kq = 2500;
+                     price = 2500;
                     break;
                 case 6:
-                    kq = 0;
+                    price = 0;
                     break;
             }
-            if (kq == 0)
+            if (price == 0)
             {
                 updateBtn[i].transform.Find("TextPrice").gameObject.GetComponent<Text>().text = "Full level";
             }
             else
             {
-                updateBtn[i].transform.Find("TextPrice").gameObject.GetComponent<Text>().text = kq.ToString();
+                updateBtn[i].transform.Find("TextPrice").gameObject.GetComponent<Text>().text = price.ToString();
             }
 
         }
@@ -404,11 +403,11 @@ public class Manageritem : MonoBehaviour
     {
         // The price is parsed from the button's own label, so the label must hold a plain integer
         // or int.Parse throws. Too few coins opens info panel 0.
-        int a = int.Parse(item.transform.Find("TextPrice").gameObject.GetComponent<Text>().text);
-        if (PlayerPrefs.GetInt("COIN") >= a)
+        int price = int.Parse(item.transform.Find("TextPrice").gameObject.GetComponent<Text>().text);
+        if (PlayerPrefs.GetInt("COIN") >= price)
         {
             PlayerPrefs.SetInt(item.name, PlayerPrefs.GetInt(item.name) + 1);
-            PlayerPrefs.SetInt("COIN", PlayerPrefs.GetInt("COIN") - a);
+            PlayerPrefs.SetInt("COIN", PlayerPrefs.GetInt("COIN") - price);
             PlayerPrefs.Save();
             UpDateValueOnShop();
             UdateDate();
@@ -424,14 +423,14 @@ public class Manageritem : MonoBehaviour
     public void UpdateItem(GameObject item)
     {
         // At level 6 nothing happens, so the "Full level" label is never passed to int.Parse.
-        int a = (int)item.transform.Find("Slider").gameObject.GetComponent<Slider>().value;
-        if (a < 6)
+        int level = (int)item.transform.Find("Slider").gameObject.GetComponent<Slider>().value;
+        if (level < 6)
         {
-            int c = int.Parse(item.transform.Find("TextPrice").gameObject.GetComponent<Text>().text);
-            if (PlayerPrefs.GetInt("COIN") >= c)
+            int price = int.Parse(item.transform.Find("TextPrice").gameObject.GetComponent<Text>().text);
+            if (PlayerPrefs.GetInt("COIN") >= price)
             {
                 PlayerPrefs.SetInt(item.name, PlayerPrefs.GetInt(item.name) + 1);
-                PlayerPrefs.SetInt("COIN", PlayerPrefs.GetInt("COIN") - c);
+                PlayerPrefs.SetInt("COIN", PlayerPrefs.GetInt("COIN") - price);
                 PlayerPrefs.Save();
                 UpDateValueOnShop();
                 UdateDate();
@@ -447,11 +446,11 @@ public class Manageritem : MonoBehaviour
     }
     public void OpenPanelBuyCoin()
     {
-        // kc is child 0's state before the toggle, and the caption is picked from it.
-        bool kc = panelShop.transform.GetChild(0).gameObject.activeInHierarchy;
-        panelShop.transform.GetChild(0).gameObject.SetActive(!kc);
-        panelShop.transform.GetChild(1).gameObject.SetActive(kc);
-        panelShop.transform.GetChild(2).transform.GetChild(0).GetComponent<Text>().text = kc ? "Get $  " : "Shop ";
+        // itemsShown is child 0's state before the toggle, and the caption is picked from it.
+        bool itemsShown = panelShop.transform.GetChild(0).gameObject.activeInHierarchy;
+        panelShop.transform.GetChild(0).gameObject.SetActive(!itemsShown);
+        panelShop.transform.GetChild(1).gameObject.SetActive(itemsShown);
+        panelShop.transform.GetChild(2).transform.GetChild(0).GetComponent<Text>().text = itemsShown ? "Get $  " : "Shop ";
     }
     public void ShowInfoShop(int infor)
     {
@@ -461,11 +460,11 @@ public class Manageritem : MonoBehaviour
         {
             if (infor < 2)
             {
-                panelShopInfo.transform.GetChild(a).gameObject.SetActive(a == infor ? true : false);
+                panelShopInfo.transform.GetChild(a).gameObject.SetActive(a == infor);
             }
             else
             {
-                panelShopInfo.transform.GetChild(a).gameObject.SetActive(a == 2 ? true : false);
+                panelShopInfo.transform.GetChild(a).gameObject.SetActive(a == 2);
             }
         }
         // indexInapp records the product for OnPuchaseCallBack: 0 for info 1, and 1..3 for packs

@@ -52,11 +52,11 @@ public class SoundManager : MonoBehaviour
         // The tick group is read from the "ArDeath" child.
         GetSoundData("ArDeath", archerTick);
     }
-    void GetSoundData(string name,List<AudioSource> OB)
+    void GetSoundData(string name,List<AudioSource> sources)
     {
         foreach (Transform ob in transform.Find(name).transform)
         {
-            OB.Add(ob.GetComponent<AudioSource>());
+            sources.Add(ob.GetComponent<AudioSource>());
         }
     }
 

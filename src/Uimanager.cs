@@ -33,7 +33,7 @@ public class Uimanager : MonoBehaviour
 
     public Image imgDelay;
 
-    int checkADS;
+    int lostCount;
 
     /// <summary>
     /// Fills the delay image in 25 steps of 0.04, reaching 1.0 after about 0.375 seconds, then
@@ -189,7 +189,7 @@ public class Uimanager : MonoBehaviour
             }
         }
     }
-    private float sc = 0.1f;
+    private float scaleStep = 0.1f;
     IEnumerator DelayScaleScore(GameObject ob)
     {
         ob.SetActive(true);
@@ -200,11 +200,11 @@ public class Uimanager : MonoBehaviour
             yield return new WaitForSeconds(0.002f);
             if (i < 7)
             {
-                txtScore.transform.localScale += new Vector3(sc, sc, sc);
+                txtScore.transform.localScale += new Vector3(scaleStep, scaleStep, scaleStep);
             }
             else
             {
-                txtScore.transform.localScale += new Vector3(-sc, -sc, -sc);
+                txtScore.transform.localScale += new Vector3(-scaleStep, -scaleStep, -scaleStep);
             }
         }
         txtScore.transform.localScale = new Vector3(1, 1, 1);
@@ -225,8 +225,8 @@ public class Uimanager : MonoBehaviour
         PaneLost.SetActive(true);
         // A full-screen ad shows only on every delay-th loss and only when the score reached
         // delayScore; with delay 2, that is every second loss.
-        checkADS++;
-        if (score >= delayScore && checkADS % delay == 0)
+        lostCount++;
+        if (score >= delayScore && lostCount % delay == 0)
         {
             AdmodADS.instance.ShowFullBaner();
         }
@@ -237,7 +237,7 @@ public class Uimanager : MonoBehaviour
     public void Replay()
     {
         PaneLost.SetActive(false);
-        StartCoroutine(DeayOnRePlay());
+        StartCoroutine(DelayOnRePlay());
         score = 0;
         txtScore.text = score.ToString();
         StartCoroutine(ChanGevalueSlide(100));
@@ -247,21 +247,21 @@ public class Uimanager : MonoBehaviour
         Time.timeScale = 1;
         AdmodADS.instance.Hidebaner();
     }
-    IEnumerator DeayOnRePlay()
+    IEnumerator DelayOnRePlay()
     {
         
 
         // Pickups are hidden rather than destroyed.
-        GameObject[] gos = GameObject.FindGameObjectsWithTag("hp");
-        for(int i = 0;i < gos.Length;i++)
+        GameObject[] hpItems = GameObject.FindGameObjectsWithTag("hp");
+        for(int i = 0;i < hpItems.Length;i++)
         {
-            gos[i].GetComponent<FlyflowSin>().gameObject.SetActive(false);
+            hpItems[i].GetComponent<FlyflowSin>().gameObject.SetActive(false);
         }
 
-        GameObject[] gos1 = GameObject.FindGameObjectsWithTag("dieall");
-        for (int i = 0; i < gos1.Length; i++)
+        GameObject[] dieAllItems = GameObject.FindGameObjectsWithTag("dieall");
+        for (int i = 0; i < dieAllItems.Length; i++)
         {
-            gos1[i].GetComponent<FlyflowSin>().gameObject.SetActive(false);
+            dieAllItems[i].GetComponent<FlyflowSin>().gameObject.SetActive(false);
         }
         isPlay = false;
         // The player object is replaced at its current spot.
@@ -320,12 +320,12 @@ public class Uimanager : MonoBehaviour
         }
         else
         {
-            int delay = score / 15;
+            int step = score / 15;
             int value = 0;
             for (int i = 0; i < 15; i++)
             {
                 yield return new WaitForSeconds(0.1f);
-                value += delay;
+                value += step;
                 txtDelayScore.text = value.ToString() + " kill";
                 SoundManager.Instance.GetSoundScore();
             }
